@@ -551,7 +551,7 @@ namespace SmartAudio3
                         {
                             clientFound.ClientManager = clientManager;
                         }
-                        if (feature.ChildItemObjects.Count > 0)
+                        if (currentFeature.ChildItemObjects.Count > 0)
                         {
                             IHandler child = AddFeatureItems(currentFeature, clientManager);
                             child.Ordinal = index;

@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using SmartAudio.Core;
 using SmartAudio.Core.Client;
@@ -45,6 +46,21 @@ namespace SmartAudio.Core.Lite.Tests
             Assert.True(levels.IsChild);
             Assert.False(levels.IsRootItem);
             Assert.Null(levels.Handler);
+        }
+
+        [Fact]
+        public void ShippedConfigHoldsMainContainerWithItsFeatures()
+        {
+            ApplicationController controller = new ApplicationController(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SmartAudio3.xml"));
+
+            AudioClient root = controller.FeatureEnumerator;
+            Assert.Equal("MainContainer", root.UniqueID);
+            Assert.Equal(new[] { "Speakers", "Microphone", "Headphones" }, root.ChildItemObjects.ConvertAll(f => f.UniqueID));
+            Assert.All(root.ChildItemObjects, f => Assert.True(f.IsRootItem && f.Handler == "Default" && ((DefaultClient)f).Message != null));
+            AudioClient nested = Assert.Single(root.ChildItemObjects[0].ChildItemObjects);
+            Assert.Equal("SpeakerLevels", nested.UniqueID);
+            Assert.True(nested.IsChild);
+            Assert.False(controller.Configuration.IsUSBCDemo);
         }
     }
 }

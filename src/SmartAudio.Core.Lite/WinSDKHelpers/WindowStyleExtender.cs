@@ -68,6 +68,7 @@ namespace SmartAudio.Core.WinSDKHelpers
                 return;
             }
 
+            this._window.UpdateLayout();
             Matrix toDevice = source.CompositionTarget.TransformToDevice;
             int width = (int)Math.Round(this._window.ActualWidth * toDevice.M11);
             int height = (int)Math.Round(this._window.ActualHeight * toDevice.M22);
