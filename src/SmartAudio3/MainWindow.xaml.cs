@@ -690,7 +690,7 @@ namespace SmartAudio3
                 || this.Visibility == System.Windows.Visibility.Hidden)
             {
                 this.Visibility = System.Windows.Visibility.Visible;
-                Workaround110052078705416.InvokeWorkaround110052078705416(this);
+                RestoreWindowWorkaround.InvokeRestoreWindowWorkaround(this);
                 this.WindowState = System.Windows.WindowState.Normal;
                 this.ShowInTaskbar = true;
                 this.Activate();

@@ -56,12 +56,12 @@ namespace SmartAudio.Core.WinSDKHelpers
         private static extern int SetWindowCompositionAttribute(IntPtr hwnd, ref WindowCompositionAttributeData data);
     }
 
-    public static class Workaround110052078705416
+    public static class RestoreWindowWorkaround
     {
         /// <summary>
         /// Makes a window that was hidden or minimised lay out and redraw its content before it is restored.
         /// </summary>
-        public static void InvokeWorkaround110052078705416(Window window)
+        public static void InvokeRestoreWindowWorkaround(Window window)
         {
             window.InvalidateMeasure();
             window.InvalidateVisual();
