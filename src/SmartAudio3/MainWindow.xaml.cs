@@ -207,8 +207,6 @@ namespace SmartAudio3
             double newHeight = System.Windows.SystemParameters.PrimaryScreenHeight;
             if (newWidth != _primaryScreenWidth || newHeight != _primaryScreenHeight)
             {
-                var app = System.Windows.Application.Current;
-
                 double saveScale = _currentScaleResolution;
                 _currentScaleResolution = AutoWindowSizer.AdjustWindowSize(this.Content as UserControl, this, DefaultWindowWidth, DefaultWindowHeight, _currentScaleResolution, true);
                 AutoWindowSizer.RegisterApplicationScaling(saveScale, _currentScaleResolution, true);// Register this call, as this operation does actual resizing of rows.
@@ -350,7 +348,7 @@ namespace SmartAudio3
                 {
                     this.Opacity = 0.94;
                     Fader fader = new Fader();
-                    fader.EnableBlur(app.MainWindow as Window);
+                    fader.EnableBlur(app.MainWindow);
                 }
             }
             catch (Exception ex)
@@ -371,9 +369,9 @@ namespace SmartAudio3
                     (this.Content as Handler).Connect(app.ApplicationController.FeatureEnumerator);
                 }
 
-                long startTickDifference = DateTime.Now.Ticks;
+                long startTicks = DateTime.Now.Ticks;
                 this.Initialize(app.ApplicationController, app.AudioFactory);
-                TimeSpan initClientTime = new TimeSpan(DateTime.Now.Ticks - startTickDifference);
+                TimeSpan initClientTime = new TimeSpan(DateTime.Now.Ticks - startTicks);
                 string logMessage = "Time took to initialize MainWindow " + initClientTime.TotalSeconds.ToString() + " seconds";
                 SmartAudioLog.Log("MainWindow::MainWindow_Loaded()", Severity.Info, logMessage);
             }
@@ -384,7 +382,7 @@ namespace SmartAudio3
             return true;
         }
 
-        public bool Initialize(IApplicationController audioClientManager, CxHDAudioAPILib.CxHDAudioFactory hdAudioFactory)
+        public bool Initialize(IApplicationController applicationController, CxHDAudioAPILib.CxHDAudioFactory hdAudioFactory)
         {
 
             try
@@ -401,10 +399,8 @@ namespace SmartAudio3
 
                     windowTtitleBar.OnDragWindow += new TitleBarDragHandler(container_OnDragWindow);
                 }
-                var rootClient = audioClientManager.FeatureEnumerator as AudioClient;
-
                 int index = 0;
-                foreach (AudioClient feature in rootClient.ChildItemObjects)
+                foreach (AudioClient feature in applicationController.FeatureEnumerator.ChildItemObjects)
                 {
                     try
                     {
@@ -412,7 +408,7 @@ namespace SmartAudio3
                         IClientModule clientFound = feature as IClientModule;
                         if (clientFound != null)
                         {
-                            clientFound.ClientManager = (IClientManager)app.ClientManager;
+                            clientFound.ClientManager = app.ClientManager;
                         }
 
                         if (feature.IsRootItem)
@@ -483,8 +479,6 @@ namespace SmartAudio3
                 if (folder.Length != 0)
                 {
                     folder = System.IO.Path.Combine(folder, @"Callario\SmartAudio3");
-                    FileInfo fileInfo = new FileInfo(folder);
-
                     if (System.IO.Directory.Exists(folder) == false)
                     {
                         System.IO.Directory.CreateDirectory(folder);
@@ -724,8 +718,7 @@ namespace SmartAudio3
 
         private void Window_StateChanged(object sender, EventArgs e)
         {
-            var st = WindowState;
-            if (st == WindowState.Normal && _wse != null)
+            if (WindowState == WindowState.Normal && _wse != null)
             {
                 _wse.UpdateWindow();
             }
